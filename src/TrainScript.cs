@@ -43,9 +43,9 @@ public class TrainScript : MonoBehaviour
             if (hero.position.z < transform.position.z + 10)
                 if (sfxopen == 0)
                 {
-                    if (transform.position.x > 50)
+                    if (transform.position.x > -50)
                     {
-                        if (transform.position.x < 30 && yon == 1)
+                        if (transform.position.x < -30 && yon == 1)
                         {
                                 GameObject.Find("GameController").SendMessage("TrainSound", SendMessageOptions.DontRequireReceiver);
                                 sfxopen = 1;
@@ -54,9 +54,9 @@ public class TrainScript : MonoBehaviour
                                 StartCoroutine(SfxKapa());
                         }
                     }
-                    if (transform.position.x < -50)
+                    if (transform.position.x < 50)
                     {
-                        if (transform.position.x > -30 && yon == -1)
+                        if (transform.position.x > 30 && yon == -1)
                         {
                                 GameObject.Find("GameController").SendMessage("TrainSound", SendMessageOptions.DontRequireReceiver);
                                 sfxopen = 1;
