@@ -59,4 +59,40 @@ public class JobTests
     {
         AssertLaidFromZeroTo64();
     }
+
+    /// <summary>
+    /// Counts the warnings that the trains ask GameController for.
+    /// </summary>
+    private class Counter : MonoBehaviour
+    {
+        public int sounds;
+
+        private void TrainSound() => sounds++;
+    }
+
+    [Fact]
+    public void TrainNearTheHeroAsksForOneWarningIn8Seconds()
+    {
+        Counter counter = GameObject.Find("GameController").AddComponent<Counter>();
+        Transform train = Program.Kept(road).Single(s => s.gameObject.name == "railway").GetChild(0);
+        // Holds the train at x with the hero heroOffset from its z for the seconds given.
+        int Warnings(float x, int yon, float heroOffset, float seconds)
+        {
+            train.GetComponent<TrainScript>().yon = yon;
+            for (int frame = 0; frame < seconds * 60; frame++)
+            {
+                train.position = new Vector3(x, 0, train.position.z);
+                hero.position = new Vector3(0, 0, train.position.z + heroOffset);
+                Engine.Frame(Program.FRAME);
+            }
+            return counter.sounds;
+        }
+        Assert.Equal(0, Warnings(-40, 1, 10, 1));
+        Assert.Equal(0, Warnings(-40, 1, -10, 1));
+        Assert.Equal(1, Warnings(-40, 1, 0, 7.9f));
+        Assert.Equal(2, Warnings(-40, 1, 0, 0.2f));
+        Assert.Equal(2, Warnings(0, -1, 0, 8.1f));
+        Assert.Equal(2, Warnings(-40, -1, 0, 1));
+        Assert.Equal(3, Warnings(40, -1, 0, 1));
+    }
 }
