@@ -98,9 +98,10 @@ public static class Program
     private static void Print(string title, RoadCreate road)
     {
         System.Console.WriteLine($"== {title}: {road.transform.childCount} strips");
+        List<Transform> kept = Kept(road);
         foreach (Transform strip in road.transform.Cast<Transform>().OrderBy(t => t.position.z))
         {
-            string dropped = Kept(road).Contains(strip) ? "" : " (dropped)";
+            string dropped = kept.Contains(strip) ? "" : " (dropped)";
             IEnumerable<string> load = strip.Cast<Transform>().Select(Describe);
             System.Console.WriteLine($"z {strip.position.z} {strip.gameObject.name}{dropped}: {string.Join(", ", load)}");
         }

@@ -27,7 +27,7 @@ namespace UnityEngine
         public Vector3 min, max;
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public class Object
     {
