@@ -189,22 +189,22 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             List<MonoBehaviour> fresh;
-            while ((fresh = Behaviours().FindAll(b => !b.awoken)).Count > 0)
+            while ((fresh = All<MonoBehaviour>().FindAll(b => !b.awoken)).Count > 0)
                 foreach (MonoBehaviour behaviour in fresh) { behaviour.awoken = true; Call(behaviour, "Awake"); }
-            foreach (MonoBehaviour behaviour in Behaviours().FindAll(b => !b.started)) { behaviour.started = true; Call(behaviour, "Start"); }
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in All<MonoBehaviour>().FindAll(b => !b.started)) { behaviour.started = true; Call(behaviour, "Start"); }
+            foreach (MonoBehaviour behaviour in All<MonoBehaviour>())
                 if (behaviour.gameObject.inScene) Call(behaviour, "Update");
             foreach (var due in routines.FindAll(r => r.at <= time))
             {
                 routines.Remove(due);
                 if (due.owner.gameObject.inScene) Step(due.owner, due.routine);
             }
-            foreach (Rigidbody body in scene.SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+            foreach (Rigidbody body in All<Rigidbody>())
                 body.transform.position = body.transform.position.Plus(body.velocity, seconds);
             time += seconds;
         }
 
-        private static List<MonoBehaviour> Behaviours() => scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        private static List<T> All<T>() => scene.SelectMany(g => g.components).OfType<T>().ToList();
 
         internal static void Call(MonoBehaviour behaviour, string methodName) =>
             behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
