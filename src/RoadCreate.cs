@@ -159,50 +159,50 @@ if(yoltip1==1)
 {
 if(yoltip2==1)
 {
-  yolclone = Instantiate(road1, playerPos, Quaternion.identity) as Transform;
+  yolclone = Instantiate(road1, playerPos, Quaternion.identity);
  }
  if(yoltip2==2)
 {
-  yolclone = Instantiate(road2, playerPos, Quaternion.identity) as Transform;
+  yolclone = Instantiate(road2, playerPos, Quaternion.identity);
  }
  if(yoltip2==4)
 {
-  yolclone = Instantiate(road3, playerPos, Quaternion.identity) as Transform;
+  yolclone = Instantiate(road3, playerPos, Quaternion.identity);
  }
 }
 else if(yoltip1==2)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(earth1, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(earth1, playerPos, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(earth2, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(earth2, playerPos, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(earth3, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(earth3, playerPos, Quaternion.identity);
 }
 }
 if(yoltip1==3)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(nehir1, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(nehir1, playerPos, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(nehir2, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(nehir2, playerPos, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(nehir3, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(nehir3, playerPos, Quaternion.identity);
 }
 }
 else if(yoltip1==4)
 {
-    yolclone = Instantiate(railway, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(railway, playerPos, Quaternion.identity);
     yoltip2=1;
 }
 
@@ -292,50 +292,50 @@ if(yoltip1==1)
 {
 if(yoltip2==1)
 {
-  yolclone = Instantiate(road1, playerPos, Quaternion.identity) as Transform;
+  yolclone = Instantiate(road1, playerPos, Quaternion.identity);
  }
  if(yoltip2==2)
 {
-  yolclone = Instantiate(road2, playerPos, Quaternion.identity) as Transform;
+  yolclone = Instantiate(road2, playerPos, Quaternion.identity);
  }
  if(yoltip2==4)
 {
-  yolclone = Instantiate(road3, playerPos, Quaternion.identity) as Transform;
+  yolclone = Instantiate(road3, playerPos, Quaternion.identity);
  }
 }
 else if(yoltip1==2)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(earth1, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(earth1, playerPos, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(earth2, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(earth2, playerPos, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(earth3, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(earth3, playerPos, Quaternion.identity);
 }
 }
 else if(yoltip1==3)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(nehir1, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(nehir1, playerPos, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(nehir2, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(nehir2, playerPos, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(nehir3, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(nehir3, playerPos, Quaternion.identity);
 }
 }
 if(yoltip1==4)
 {
-    yolclone = Instantiate(railway, playerPos, Quaternion.identity) as Transform;
+    yolclone = Instantiate(railway, playerPos, Quaternion.identity);
     yoltip2=1;
 }
 Transform lastChild = backgroundPart.LastOrDefault();
@@ -421,31 +421,31 @@ car= Random.Range(1, 8);
 Vector3 pos = new Vector3(0,0,0);
 if(car==1)
 {
-    carclone = Instantiate(car1, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(car1, pos, Quaternion.identity);
 }
 if(car==2)
 {
-    carclone = Instantiate(car2, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(car2, pos, Quaternion.identity);
 }
 if(car==3)
 {
-    carclone = Instantiate(car3, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(car3, pos, Quaternion.identity);
 }
 if(car==4)
 {
-    carclone = Instantiate(car4, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(car4, pos, Quaternion.identity);
 }
 if(car==5)
 {
-    carclone = Instantiate(car5, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(car5, pos, Quaternion.identity);
 }
 if(car==6)
 {
-    carclone = Instantiate(car6, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(car6, pos, Quaternion.identity);
 }
 if(car==7)
 {
-    carclone = Instantiate(car7, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(car7, pos, Quaternion.identity);
 }
 carclone.transform.parent = yolclone.transform;
 if (yon ==1) {
@@ -503,19 +503,19 @@ Vector3 pos = new Vector3(0,0,0);
 Vector3 posar = new Vector3(1,0,0);
 if(tree>=1&&tree<4)
 {
-    carclone = Instantiate(tree1, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(tree1, pos, Quaternion.identity);
 }
 if(tree>=4&&tree<7)
 {
-    carclone = Instantiate(tree2, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(tree2, pos, Quaternion.identity);
 }
 if(tree>=7&&tree<10)
 {
-    carclone = Instantiate(tree3, pos, Quaternion.identity) as Transform;
+    carclone = Instantiate(tree3, pos, Quaternion.identity);
 }
 if(tree==10)
 {
-    carclone = Instantiate(coin, posar, Quaternion.identity) as Transform;
+    carclone = Instantiate(coin, posar, Quaternion.identity);
     // A coin is kept on an even x position.
     if(k%2!=0)k++;
 }
@@ -533,7 +533,7 @@ float x = Random.Range (-135, -90);
 a=Random.Range(1,3);
 float carhiz = 30;
 Vector3 pos = new Vector3(0,0,0);
-carclone = Instantiate(train, pos, Quaternion.identity) as Transform;
+carclone = Instantiate(train, pos, Quaternion.identity);
 carclone.transform.parent = yolclone.transform;
 if (a==1) {
 carclone.transform.GetComponent<TrainScript>().yon = -1;

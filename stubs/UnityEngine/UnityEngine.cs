@@ -33,15 +33,15 @@ namespace UnityEngine
     {
         /// <summary>Clones the original's GameObject and its components into the scene at position, and
         /// returns the clone's counterpart of the original.</summary>
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = original as GameObject ?? (original as Component).gameObject;
             GameObject clone = new GameObject(source.name);
             clone.transform.localScale = source.transform.localScale;
             clone.transform.position = position;
             foreach (Component component in source.components.Skip(1))
                 clone.Attach((Component)component.MemberwiseClone());
-            return original is Component part ? clone.components[source.components.IndexOf(part)] : clone;
+            return (T)(original is Component part ? clone.components[source.components.IndexOf(part)] : (Object)clone);
         }
 
         /// <summary>Takes the object and its children out of the scene at once.</summary>
