@@ -397,13 +397,13 @@ int i =p;
 for(int option = 1; option <= r; option++)
         {
 z = -60;
-a= Random.Range (4, 9);
+a= Random.Range (MIN_CARS, MAX_CARS);
 carsay=a;
 yon =Random.Range(1, 3);
 // Integer division, so a = 4 gives a gap of 18 and a = 8 gives 10.
 aral = 60 / a + 3;
 // The integer overload yields 3 to 6. Narrower roads get a larger boost.
-float carhiz = Random.Range (3, 7);
+float carhiz = Random.Range (MIN_SPEED, MAX_SPEED);
 if (yoltip2==1)
 {
         carhiz=carhiz+3;
