@@ -231,7 +231,6 @@ if(isLooping)
 // Once the rear strip is more than 10 units behind the hero, it is dropped and exactly one strip
 // is added in front, so the strip count stays constant.
 Transform firstChild = backgroundPart.First();
-Transform lastChild = backgroundPart.Last();
 if (firstChild != null)
 {
 if (firstChild.position.z  < GameObject.Find("Hero").transform.position.z-10)
@@ -372,7 +371,6 @@ void populateyolcar()
 {int a=1; int car=1; int yon=1;
 int carsay=1;
 float aral=0;
-aral=50/a;
 float z = -60;
 int p = 0;
 int r = 0;
@@ -467,9 +465,6 @@ carclone.transform.localPosition = new Vector3(z, 0, i);
 /// </summary>
 void populateyoltree()
 {int a=1; int tree=1;
-float aral=0;
-aral=50/a;
-float z = -30;
 int p = 0;
 int r = 0;
 
@@ -493,7 +488,6 @@ int i =p;
 
 for(int option = 1; option <= r; option++)
         {
-z = -12;
 a=Random.Range(5,15);
 for(int k =-18; k < 12; ){
 a=Random.Range(5,15);
