@@ -154,55 +154,55 @@ yoltip2=1;
 // z is advanced by the width both before and after placing, so each strip sits centred in its own
 // span. For example, width 2 at z 10 is placed at 12 and the next starts at 14.
 posz=posz+yoltip2;
-Vector3 playerPos = new Vector3(0,0,posz);
+Vector3 posyol = new Vector3(0,0,posz);
 if(yoltip1==1)
 {
 if(yoltip2==1)
 {
-  yolclone = Instantiate(road1, playerPos, Quaternion.identity);
+  yolclone = Instantiate(road1, posyol, Quaternion.identity);
  }
  if(yoltip2==2)
 {
-  yolclone = Instantiate(road2, playerPos, Quaternion.identity);
+  yolclone = Instantiate(road2, posyol, Quaternion.identity);
  }
  if(yoltip2==4)
 {
-  yolclone = Instantiate(road3, playerPos, Quaternion.identity);
+  yolclone = Instantiate(road3, posyol, Quaternion.identity);
  }
 }
 else if(yoltip1==2)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(earth1, playerPos, Quaternion.identity);
+    yolclone = Instantiate(earth1, posyol, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(earth2, playerPos, Quaternion.identity);
+    yolclone = Instantiate(earth2, posyol, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(earth3, playerPos, Quaternion.identity);
+    yolclone = Instantiate(earth3, posyol, Quaternion.identity);
 }
 }
 if(yoltip1==3)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(nehir1, playerPos, Quaternion.identity);
+    yolclone = Instantiate(nehir1, posyol, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(nehir2, playerPos, Quaternion.identity);
+    yolclone = Instantiate(nehir2, posyol, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(nehir3, playerPos, Quaternion.identity);
+    yolclone = Instantiate(nehir3, posyol, Quaternion.identity);
 }
 }
 else if(yoltip1==4)
 {
-    yolclone = Instantiate(railway, playerPos, Quaternion.identity);
+    yolclone = Instantiate(railway, posyol, Quaternion.identity);
     yoltip2=1;
 }
 
@@ -286,66 +286,66 @@ if(yoltip1==3&&yoltip2==2)
 {
 yoltip2=1;
 }
-Vector3 playerPos = posfirst;
+Vector3 posyol = posfirst;
 if(yoltip1==1)
 {
 if(yoltip2==1)
 {
-  yolclone = Instantiate(road1, playerPos, Quaternion.identity);
+  yolclone = Instantiate(road1, posyol, Quaternion.identity);
  }
  if(yoltip2==2)
 {
-  yolclone = Instantiate(road2, playerPos, Quaternion.identity);
+  yolclone = Instantiate(road2, posyol, Quaternion.identity);
  }
  if(yoltip2==4)
 {
-  yolclone = Instantiate(road3, playerPos, Quaternion.identity);
+  yolclone = Instantiate(road3, posyol, Quaternion.identity);
  }
 }
 else if(yoltip1==2)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(earth1, playerPos, Quaternion.identity);
+    yolclone = Instantiate(earth1, posyol, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(earth2, playerPos, Quaternion.identity);
+    yolclone = Instantiate(earth2, posyol, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(earth3, playerPos, Quaternion.identity);
+    yolclone = Instantiate(earth3, posyol, Quaternion.identity);
 }
 }
 else if(yoltip1==3)
 {
 if(yoltip2==1)
 {
-    yolclone = Instantiate(nehir1, playerPos, Quaternion.identity);
+    yolclone = Instantiate(nehir1, posyol, Quaternion.identity);
 }
 if(yoltip2==2)
 {
-    yolclone = Instantiate(nehir2, playerPos, Quaternion.identity);
+    yolclone = Instantiate(nehir2, posyol, Quaternion.identity);
 }
 if(yoltip2==3)
 {
-    yolclone = Instantiate(nehir3, playerPos, Quaternion.identity);
+    yolclone = Instantiate(nehir3, posyol, Quaternion.identity);
 }
 }
 if(yoltip1==4)
 {
-    yolclone = Instantiate(railway, playerPos, Quaternion.identity);
+    yolclone = Instantiate(railway, posyol, Quaternion.identity);
     yoltip2=1;
 }
 Transform lastChild = backgroundPart.LastOrDefault();
-Vector3 maxLast = lastChild.transform.position;
+Vector3 posLast = lastChild.transform.position;
 Vector3 boundsSizeLast = lastChild.GetComponent<Collider>().bounds.max - lastChild.GetComponent<Collider>().bounds.min;
 yolclone.transform.parent = GameObject.Find("Yer").transform;
 Vector3 boundsSizeYolclone = yolclone.GetComponent<Collider>().bounds.max - yolclone.GetComponent<Collider>().bounds.min;
 
 // Butts the new strip against the last one using half of each collider depth. For example, a last
 // strip at z 20 with depth 2 and a new one with depth 4 gives 20 + 1 + 2 = 23.
-yolclone.transform.position = new Vector3(maxLast.x, maxLast.y, maxLast.z + (boundsSizeLast.z/2)+(boundsSizeYolclone.z/2));
+yolclone.transform.position = new Vector3(posLast.x, posLast.y, posLast.z + (boundsSizeLast.z/2)+(boundsSizeYolclone.z/2));
 // Appended at the end, which keeps the list sorted by z.
 backgroundPart.Add(yolclone);
 eskiyoltip1= yoltip1;
