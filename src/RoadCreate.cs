@@ -525,7 +525,7 @@ void populateyoltrain()
 {int a=1;
 float x = Random.Range (-135, -90);
 a=Random.Range(1,3);
-float carhiz = 30;
+float trainhiz = 30;
 Vector3 pos = new Vector3(0,0,0);
 carclone = Instantiate(train, pos, Quaternion.identity);
 carclone.transform.parent = yolclone.transform;
@@ -537,7 +537,7 @@ carclone.transform.GetComponent<TrainScript>().yon = 1;
 carclone.transform.localScale = new Vector3(carclone.transform.localScale.x * -1,carclone.transform.localScale.y,carclone.transform.localScale.z);
 }
 // The speed is static, so this sets the speed for every train at once.
-TrainScript.speed = carhiz;
+TrainScript.speed = trainhiz;
 carclone.transform.localPosition = new Vector3(x, 0, 0);
 }
 }
